@@ -1,0 +1,148 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The engine's state is static, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test plays the example's scene, loaded afresh, through the game's own classes.</summary>
+public class GameTests
+{
+    Level level;
+
+    public GameTests()
+    {
+        SceneManager.LoadScene(0);
+        level = new Level();
+    }
+
+    static void Run(float seconds)
+    {
+        for (int i = 0; i < seconds * 60; i++) Host.Step();
+    }
+
+    [Fact]
+    public void DamageShowsInTheHealthTextHealStaysWithinMaxAndReviveRestoresControls()
+    {
+        Host.Step();
+        level.Health.TakeDamage(30);
+        Host.Step();
+        Assert.Equal("70 / 100", level.HealthText.text);
+        level.Health.Heal(50);
+        Assert.Equal(100, level.Health.currentHealth);
+
+        level.Health.TakeDamage(100);
+        level.Health.Heal(50);
+        Assert.Equal(0, level.Health.currentHealth);
+        level.Health.SetHealthToMax();
+        Assert.Equal(100, level.Health.currentHealth);
+        Assert.True(level.Player.transform.GetComponent<PlayerMovement>().enabled);
+        Assert.True(level.Player.transform.GetComponent<CharacterController>().enabled);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+    }
+
+    [Fact]
+    public void KillCountIsShownAndTheDoorOpensAt36()
+    {
+        level.Manager.Killed = 35;
+        Host.Step();
+        Assert.Equal("Убитых людей : 35", level.KillsText.text);
+        Assert.False(level.Door.activeSelf);
+        level.Manager.Killed = 36;
+        Host.Step();
+        Assert.True(level.Door.activeSelf);
+    }
+
+    [Fact]
+    public void MenuShowsTheCursorLoadsScenesAndQuits()
+    {
+        var menu = new GameObject("Menu").AddComponent<LittleMenu>();
+        Host.Set(menu, "IsMenu", true);
+        Cursor.visible = false;
+        Host.Step();
+        Assert.True(Cursor.visible);
+        menu.NextCutScene(3);
+        Assert.Equal(3, Host.LoadedScene);
+        menu.ExitGame();
+        Assert.True(Host.HasQuit);
+    }
+
+    [Fact]
+    public void CutsceneEventsTurnTheCameraOnAndLoadScenes()
+    {
+        Host.Step();
+        level.Cutscene.SendMessage("AfterMenu");
+        Assert.True(level.CameraW.activeSelf);
+        Assert.False(level.Cutscene.activeSelf);
+        level.Cutscene.SendMessage("AfterFirstScene");
+        Assert.Equal(1, Host.LoadedScene);
+        level.Cutscene.SendMessage("AfterLastScene");
+        Assert.Equal(0, Host.LoadedScene);
+    }
+
+    [Fact]
+    public void MouseLookTurnsBySensitivityWithinLimitsAndFreezesTheBody()
+    {
+        var body = level.Player.AddComponent<Rigidbody>();
+        var mouseLook = level.Player.transform.GetComponent<MouseLook>();
+        mouseLook.axes = MouseLook.RotationAxes.MouseX;
+        PlayerPrefs.SetInt("Sentivi", 2);
+        Host.Axis("Mouse X", 5);
+        Host.Step();
+        Assert.True(body.freezeRotation);
+        Assert.Equal(10, level.Player.transform.localEulerAngles.y, 3);
+
+        mouseLook.axes = MouseLook.RotationAxes.MouseXAndY;
+        Host.Axis("Mouse X", 10);
+        Host.Axis("Mouse Y", 100);
+        Host.Step();
+        var look = level.Player.transform.localEulerAngles;
+        Assert.Equal(300, look.x, 3);
+        Assert.Equal(20, look.y, 3);
+    }
+
+    [Fact]
+    public void PrayingArmMovesOutAndBackOneMoveAtATimeAndCyclesItsClips()
+    {
+        Host.Step();
+        var start = level.Arm.transform.localPosition;
+        Host.Press(KeyCode.D);
+        Run(0.2f);
+        Assert.Equal(start.x + 0.2f, level.Arm.transform.localPosition.x, 3);
+        Host.Press(KeyCode.W);
+        Run(0.3f);
+        Assert.Equal(start, level.Arm.transform.localPosition);
+        Assert.Equal("prayer 1", Host.Played[^1].name);
+
+        foreach (var key in new[] { KeyCode.A, KeyCode.S, KeyCode.W })
+        {
+            Host.Press(key);
+            Run(0.5f);
+        }
+        Assert.Equal("prayer 1", Host.Played[^1].name);
+        Assert.Equal("prayer 3", Host.Played[^2].name);
+    }
+
+    [Fact]
+    public void FootstepsPlayAtMostOncePerCooldown()
+    {
+        Run(0.25f);
+        int played = Host.Played.Count;
+        level.Player.SendMessage("GO");
+        level.Player.SendMessage("GO");
+        Assert.Equal(played + 1, Host.Played.Count);
+        Assert.StartsWith("step", Host.Played[^1].name);
+        Run(0.25f);
+        level.Player.SendMessage("GO");
+        Assert.Equal(played + 2, Host.Played.Count);
+    }
+
+    [Fact]
+    public void AnimationEventPlaysTheClipItIsGiven()
+    {
+        Host.Step();
+        var clip = new AudioClip("cutscene music");
+        level.Cutscene.SendMessage("PlaySoundMethod", clip);
+        Assert.Same(clip, Host.Played[^1]);
+    }
+}
