@@ -261,9 +261,6 @@ public class AIEnemy : MonoBehaviour
                 finalDamage = attackDamage * pm.BlockDamageMultiplier;
             }
 
-            // SendMessage fallback (если игрок слушает TakeDamage)
-            player.gameObject.SendMessage("TakeDamage", finalDamage, SendMessageOptions.DontRequireReceiver);
-
             // попытка вызвать PlayerHealth.TakeDamage рефлексией (если есть)
             var comp = player.gameObject.GetComponent("PlayerHealth");
             if (comp != null)

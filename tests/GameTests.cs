@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -14,11 +15,59 @@ public class GameTests
     {
         SceneManager.LoadScene(0);
         level = new Level();
+        Host.Hold(1, false);
     }
 
     static void Run(float seconds)
     {
         for (int i = 0; i < seconds * 60; i++) Host.Step();
+    }
+
+    float NextDamage()
+    {
+        float before = level.Health.currentHealth;
+        for (int i = 0; i < 600 && level.Health.currentHealth == before; i++) Host.Step();
+        return before - level.Health.currentHealth;
+    }
+
+    [Fact]
+    public void AHitEnemyTurnsAggroWithItsFriendClosesInAndLandsItsDamageOnceOrLessWhileBlocked()
+    {
+        Host.Step();
+        level.First.OnHit(10);
+        Assert.True(level.First.isAggro && level.Second.isAggro);
+        Assert.Equal(15, NextDamage());
+        Assert.True(Vector3.Distance(level.First.transform.position, level.Player.transform.position) <= 1.4f);
+        Host.Hold(1, true);
+        Assert.Equal(7.5f, NextDamage());
+    }
+
+    [Fact]
+    public void ASwingLandsNothingWhenTheEnemyIsHitOrThePlayerLeavesDuringTheWindUp()
+    {
+        Host.Step();
+        level.First.OnHit(10);
+        Run(1f);
+        level.First.OnHit(10);
+        Run(1.05f);
+        level.Player.transform.position = new Vector3(0, 0, -5);
+        Run(0.5f);
+        Assert.Equal(100, level.Health.currentHealth);
+    }
+
+    [Fact]
+    public void AnEnemyKilledByHeadHitsCountsAKillHealsThePlayerAndGoesAfterDestroyDelay()
+    {
+        Host.Step();
+        level.First.OnHit(30, level.Head);
+        level.First.OnHit(30, level.Head);
+        Assert.Equal(1, level.Manager.Killed);
+        Assert.Equal(115, level.Health.currentHealth);
+        Assert.False(level.First.transform.GetComponent<NavMeshAgent>().enabled);
+        Run(2.9f);
+        Assert.True(level.First);
+        Run(0.2f);
+        Assert.False(level.First);
     }
 
     [Fact]
