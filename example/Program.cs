@@ -54,7 +54,9 @@ public class Level
         Player = new GameObject("Player") { tag = "Player" };
         Health = Player.AddComponent<PlayerHealth>();
         Host.Set(Health, "Health", HealthText);
-        Host.Set(Health, "Demon", Host.Prefab("Demon"));
+        var demon = Host.Prefab("Demon");
+        demon.tag = "Demon";
+        Host.Set(Health, "Demon", demon);
         Player.AddComponent<PlayerMovement>();
         Player.AddComponent<MouseLook>();
         Player.AddComponent<CharacterController>();

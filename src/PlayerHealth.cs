@@ -70,6 +70,7 @@ public class PlayerHealth : MonoBehaviour
         Cursor.visible = true;
         Debug.Log("PlayerHealth: Player died");
         yield return new WaitForSeconds(disableDelay);
+        CheckDeath();
     }
     public void Heal(float amount)
     {

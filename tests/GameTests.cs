@@ -70,6 +70,29 @@ public class GameTests
         Assert.False(level.First);
     }
 
+    [Theory]
+    [InlineData(9)]
+    [InlineData(10)]
+    public void DeathTurnsControlsOffThenLoadsSceneTwoOrAtTenKillsLeavesTheDemon(int kills)
+    {
+        Host.Step();
+        level.Manager.Killed = kills;
+        var position = new Vector3(4, 0, -2);
+        level.Player.transform.position = position;
+        level.Health.TakeDamage(100);
+        Assert.False(level.Player.transform.GetComponent<PlayerMovement>().enabled);
+        Assert.False(level.Player.transform.GetComponent<CharacterController>().enabled);
+        Run(1.3f);
+        if (kills < 10)
+        {
+            Assert.Equal(2, Host.LoadedScene);
+            return;
+        }
+        Assert.Equal(0, Host.LoadedScene);
+        Assert.False(level.Player);
+        Assert.Equal(position, GameObject.FindWithTag("Demon").transform.position);
+    }
+
     [Fact]
     public void DamageShowsInTheHealthTextHealStaysWithinMaxAndReviveRestoresControls()
     {
