@@ -71,16 +71,11 @@ namespace UnityEngine
         /// <summary>Calls the named method, public or private, on each MonoBehaviour of the object.</summary>
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
-            bool received = false;
             foreach (var b in components.OfType<MonoBehaviour>().ToArray())
             {
                 var method = b.GetType().GetMethod(methodName, Host.Any);
-                if (method == null) continue;
-                method.Invoke(b, method.GetParameters().Length == 0 ? null : new[] { value });
-                received = true;
+                method?.Invoke(b, method.GetParameters().Length == 0 ? null : new[] { value });
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogWarning($"SendMessage {methodName} has no receiver!");
         }
     }
 
